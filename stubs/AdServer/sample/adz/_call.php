@@ -1,0 +1,1 @@
+ok###market://details?id=racing###ads.example/adz/promo.png###admob###1###2.5###3###1
