@@ -278,7 +278,7 @@ public class LevelManager : MonoBehaviour
 		finalscore += (int) stuntPoints;
 
 		finalscore += ArkCollected*ArcheScorePoint;
-		if(gameStarted && !GamePaused)
+		if(gameStarted && !gamePaused)
 		ScoreGui.text = "" +finalscore;
 		
 		
@@ -465,7 +465,7 @@ public class LevelManager : MonoBehaviour
 	{
 		
 		Debug.Log("GoGarage");
-		if (GamePaused)
+		if (gamePaused)
 		{
 			Pause();
 		}
@@ -484,7 +484,7 @@ public class LevelManager : MonoBehaviour
 	{
 		
 		Debug.Log("GoHome");
-		if (GamePaused)
+		if (gamePaused)
 		{
 			Pause();
 		}
@@ -497,7 +497,7 @@ public class LevelManager : MonoBehaviour
 	void RestartLevel()
 	{
 		Debug.Log("RestartLevel");
-		if (GamePaused)
+		if (gamePaused)
 		{
 			Pause();
 		}
