@@ -44,7 +44,7 @@ public class AdManagerTests : SceneTest
 		}
 		finally
 		{
-			adReply = "ok###market://game###ads.example/adz/promo.png###admob###1###2.5###3###1";
+			adReply = ValidReply;
 		}
 	}
 }

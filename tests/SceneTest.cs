@@ -10,7 +10,8 @@ using Xunit;
 // Each test starts on the example's scene, with its own save folder, its log and a local ad server.
 public class SceneTest
 {
-	public static string adReply = "ok###market://game###ads.example/adz/promo.png###admob###1###2.5###3###1";
+	protected const string ValidReply = "ok###market://game###ads.example/adz/promo.png###admob###1###2.5###3###1";
+	public static string adReply = ValidReply;
 	protected LevelManager level;
 	protected StringWriter log = new StringWriter();
 
