@@ -50,7 +50,7 @@ public class GameManagerx : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				_instance = new GameManagerx();
+				_instance = GameObject.Find("GameManager").GetComponent<GameManagerx>();
 			}
 			return _instance;
 		}

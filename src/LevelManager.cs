@@ -92,9 +92,9 @@ public class LevelManager : MonoBehaviour
 		int pointCount = spawnCoinPoints.Length;
 		int k = 39;
 		int[] indexArray = RandFuncs.SampleRemove(pointCount,k);
-		for (int i =0; i < spawnCoinPoints.Length-1;i++)
+		for (int i =0; i < indexArray.Length;i++)
 		{
-			Instantiate(CoinPrefab, spawnCoinPoints[i].transform.position, spawnCoinPoints[i].transform.rotation);
+			Instantiate(CoinPrefab, spawnCoinPoints[indexArray[i]].transform.position, spawnCoinPoints[indexArray[i]].transform.rotation);
 		}
 		Stunt1.gameObject .SetActive(false);
 		Stunt2.gameObject .SetActive(false);
@@ -120,7 +120,7 @@ public class LevelManager : MonoBehaviour
 	{
 		Debug.Log("show stunt called in level manager");
 		Invoke ("CaptureScreen",0.3f);
-		StartCoroutine("ShowAndhideAferDelay",Stunt1);
+		StartCoroutine("ShowAndhideAferDelay",n == 3 ? Stunt3 : n == 2 ? Stunt2 : Stunt1);
 	}
 
 	public void CaptureScreen()

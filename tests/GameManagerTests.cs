@@ -12,6 +12,7 @@ public class GameManagerTests : SceneTest
 		PlayerLoop.Run(1, 0.1f);
 		Assert.Null(second.GetComponent<GameManagerx>());
 		Assert.NotNull(GameObject.Find("GameManager").GetComponent<GameManagerx>());
+		Assert.Same(GameObject.Find("GameManager").GetComponent<GameManagerx>(), GameManagerx.Instance);
 	}
 
 	[Fact]
