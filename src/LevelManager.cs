@@ -345,7 +345,6 @@ public class LevelManager : MonoBehaviour
 		
 		yield return new WaitForSeconds(tdelay);
 		btxt.gameObject.SetActive(true);
-		int arkscore =(int)(ArkCollected*ArcheScorePoint);
 		btxt.text =""+ArkCollected*ArcheScorePoint;
 		GameManagerx.PlayersCASH+= finalscore;
 		GameManagerx.saveProgress();
@@ -431,7 +430,7 @@ public class LevelManager : MonoBehaviour
 	
 	Transform NearestReplace()
 	{
-		var nearestTransform = Mathf.Infinity;		
+		var nearestSqrDistance = Mathf.Infinity;		
 		Transform closestReplace = null;
 		
 		foreach (GameObject replacePoint in replacePoints)
@@ -439,10 +438,10 @@ public class LevelManager : MonoBehaviour
 			Vector3 replacePosition = replacePoint.transform.position;
 			var sqrDistance = (replacePosition - Car.transform.position).sqrMagnitude;			
 			
-			if (sqrDistance < nearestTransform)
+			if (sqrDistance < nearestSqrDistance)
 			{
 				closestReplace	= replacePoint.transform;				
-				nearestTransform = sqrDistance;			
+				nearestSqrDistance = sqrDistance;			
 				
 			}				
 		}
