@@ -105,18 +105,18 @@ public class GameManagerx : MonoBehaviour
 
 	}
 
-	public static void buyCar(int w)
+	public static void buyCar(int carIndex)
 	{
 
-		PlayersCASH -= CarCost[w];
-		CarLock[w] ="0";	
+		PlayersCASH -= CarCost[carIndex];
+		CarLock[carIndex] ="0";	
 		saveProgress();
 	}
-	public static void buyLevel (int w)
+	public static void buyLevel (int trackIndex)
 	{
 
-		PlayersCASH -= TrackCost[w];
-		TrackLock[w] ="0"; 
+		PlayersCASH -= TrackCost[trackIndex];
+		TrackLock[trackIndex] ="0"; 
 		saveProgress();
 	}
 
