@@ -78,9 +78,8 @@ public class AdManager : MonoBehaviour
         if (www.error == null)
         {
             var i = 0;
-            var ts = www.text;
             string[] delimiters = { "###" };
-            var arr = ts.Split(delimiters, System.StringSplitOptions.None);
+            var arr = www.text.Split(delimiters, System.StringSplitOptions.None);
             float delayVar;
             int frequence;
             // Both numbers must parse before any static changes, so a partial reply is never
